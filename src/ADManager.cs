@@ -190,7 +190,7 @@ public class ADManager : MonoBehaviour
 		if (PlayerPrefs.GetInt("RemoveAD") == 0) {
 
 			if (HZInterstitialAd.IsAvailable ()) {
-				HZIncentivizedAd.Show ();
+				HZInterstitialAd.Show ();
 			} else if (Advertisement.IsReady ()) {
 				Advertisement.Show ();
 			} else if (AppLovin.HasPreloadedInterstitial ()) {
@@ -215,7 +215,7 @@ public class ADManager : MonoBehaviour
 				AppLovin.ShowInterstitial ();
 				AppLovin.PreloadInterstitial ();
 			}else if (HZInterstitialAd.IsAvailable ()) {
-				HZIncentivizedAd.Show ();
+				HZInterstitialAd.Show ();
 			}else if (admob.Admob.Instance ().isInterstitialReady ()) {
 				admob.Admob.Instance ().showInterstitial ();
 			}
@@ -232,7 +232,7 @@ public class ADManager : MonoBehaviour
 				AppLovin.ShowInterstitial ();
 				AppLovin.PreloadInterstitial ();
 			} else if (HZInterstitialAd.IsAvailable ()) {
-				HZIncentivizedAd.Show ();
+				HZInterstitialAd.Show ();
 			}else if (admob.Admob.Instance ().isInterstitialReady ()) {
 				admob.Admob.Instance ().showInterstitial ();
 			}
@@ -252,7 +252,7 @@ public class ADManager : MonoBehaviour
 			ShowOptions options = new ShowOptions { resultCallback = HandleShowResult };
 			Advertisement.Show ("rewardedVideo", options);
 		} else if (AppLovin.IsIncentInterstitialReady()) {
-			AppLovin.LoadRewardedInterstitial ();
+			AppLovin.ShowRewardedInterstitial ();
 		} else if (HZIncentivizedAd.IsAvailable ()) {
 
 			

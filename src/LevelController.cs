@@ -96,6 +96,18 @@ public class LevelController : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("level10") == 1) {
 			l11.interactable = true;
 		}
+		if (PlayerPrefs.GetInt ("level11") == 1) {
+			l12.interactable = true;
+		}
+		if (PlayerPrefs.GetInt ("level12") == 1) {
+			l13.interactable = true;
+		}
+		if (PlayerPrefs.GetInt ("level13") == 1) {
+			l14.interactable = true;
+		}
+		if (PlayerPrefs.GetInt ("level14") == 1) {
+			l15.interactable = true;
+		}
 	}
 
 	public void loadLevel (int LevelToLoad)

@@ -68,6 +68,9 @@ public class PauseState : MonoBehaviour
 
 		successed = false;
 		failed = false;
+		// The stored totals are the base that a success adds its score and coins to.
+		StartScene.totalScore = PlayerPrefs.GetInt ("TotalScore");
+		TractarSelection.points = PlayerPrefs.GetInt ("points");
 
 		pausedWin = GameObject.Find ("Paused");
 		failedWin = GameObject.Find ("Failed");
@@ -218,23 +221,27 @@ public class PauseState : MonoBehaviour
 			{
 
 			if (timeLeft >= (timer/2)) {
-				// Sets the stored total from a base plus the bonus instead of adding to the stored
-				// value, so writing it every frame does not stack.
+				// Sets the stored totals from a base plus the bonus instead of adding to the stored
+				// values, so writing them every frame does not stack.
 				PlayerPrefs.SetInt ("TotalScore", StartScene.totalScore + 3000);
+				PlayerPrefs.SetInt ("points", TractarSelection.points + 1500);
 				coins.text = "1500";
 				currentScore.text = "3000";
 				
 			} else if ((timer/3) <= timeLeft) {
 				PlayerPrefs.SetInt ("TotalScore", StartScene.totalScore + 2000);
+				PlayerPrefs.SetInt ("points", TractarSelection.points + 1000);
 				coins.text = "1000";
 				currentScore.text = "2000";
 
 			} else if ((timer/4) <= timeLeft) {
 				PlayerPrefs.SetInt ("TotalScore", StartScene.totalScore + 1000);
+				PlayerPrefs.SetInt ("points", TractarSelection.points + 500);
 				coins.text = "500";
 				currentScore.text = "1000";
 			} else {
 				PlayerPrefs.SetInt ("TotalScore", StartScene.totalScore + 500);
+				PlayerPrefs.SetInt ("points", TractarSelection.points + 250);
 				coins.text = "250";
 				currentScore.text = "500";
 			}

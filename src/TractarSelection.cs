@@ -30,8 +30,10 @@ public class TractarSelection : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Reloaded every frame so the score tracks whatever is stored in PlayerPrefs.
+        // Reloaded every frame so the score and the points balance track whatever is stored in
+        // PlayerPrefs.
         StartScene.totalScore = PlayerPrefs.GetInt("TotalScore");
+        points = PlayerPrefs.GetInt("points");
 
         if (Input.GetKeyDown("escape")) {
             Application.LoadLevel ("StartScene");
@@ -156,8 +158,8 @@ public class TractarSelection : MonoBehaviour
 					
 				if (GUI.Button(new Rect(sw*0.8f, sh*0.89f,sw*0.18f,sh*0.1f), string.Empty,menu.customStyles[26]))
 					{
-                    // The price is checked against the static points field, and the balance is
-                    // written only to PlayerPrefs.
+                    // The price is checked against the static points field, which Update reloads
+                    // from the balance written here.
                     if (points >= 5000)
                     {
                         t2purchased = true;
