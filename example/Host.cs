@@ -86,8 +86,9 @@ public static class Host
 	/// <summary>Calls TYPE.METHOD, static or on the scene's instance, as a wired button would.</summary>
 	static void Call (string name, object[] args)
 	{
-		var type = typeof(ADManager).Assembly.GetType (name.Split ('.') [0]);
-		var method = type?.GetMethod (name.Split ('.').Last (), BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance);
+		var parts = name.Split ('.');
+		var type = typeof(ADManager).Assembly.GetType (parts [0]);
+		var method = type?.GetMethod (parts.Last (), BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance);
 		var target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour> ().FirstOrDefault (b => b.GetType () == type);
 		if (method == null)
 			Console.WriteLine ("unknown method " + name);
