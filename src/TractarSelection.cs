@@ -10,10 +10,10 @@ public class TractarSelection : MonoBehaviour
     public static bool tractor1, tractor2, tractor3;
 	static bool t1purchased,t2purchased,t3purchased;
 	/// <summary>
-	/// Captured once when the component is created, so the layout does not follow later resolution
-	/// changes.
+	/// Captured once in Start (the engine refuses the screen size in a field initializer), so the
+	/// layout does not follow later resolution changes.
 	/// </summary>
-	float sw=Screen.width,sh=Screen.height;
+	float sw,sh;
 	bool MainMenu;
     public static int Liked;
 	public static int hp;
@@ -22,6 +22,8 @@ public class TractarSelection : MonoBehaviour
     void Start()
     {
 		t1purchased = true;
+        sw = Screen.width;
+        sh = Screen.height;
         Time.timeScale = 1;
         ChangeVehileDisable = false;
         StartScene.totalScore = PlayerPrefs.GetInt("TotalScore");

@@ -24,6 +24,8 @@ namespace UnityEngine
 		internal static string key;
 		internal static (float x, float y)? tap;
 		internal static int? pending;
+		/// <summary>True while a component is being constructed (its field initializers run).</summary>
+		internal static bool constructing;
 		internal static readonly List<MonoBehaviour> fresh = new List<MonoBehaviour> ();
 		static readonly List<Routine> routines = new List<Routine> ();
 		static float time;
@@ -179,7 +181,9 @@ namespace UnityEngine
 		/// <summary>Awake runs once the scene that adds it has been built.</summary>
 		public T AddComponent<T> () where T : Component, new()
 		{
+			Engine.constructing = true;
 			var c = new T { gameObject = this };
+			Engine.constructing = false;
 			components.Add (c);
 			if (c is MonoBehaviour b)
 				Engine.fresh.Add (b);
@@ -299,9 +303,18 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>As in the engine, the size can't be read while a component is being constructed.</summary>
 	public static class Screen
 	{
-		public static int width, height;
+		static int w, h;
+
+		public static int width { get => Checked (w); set => w = value; }
+
+		public static int height { get => Checked (h); set => h = value; }
+
+		static int Checked (int size) => Engine.constructing
+			? throw new InvalidOperationException ("the screen size is not allowed in a MonoBehaviour constructor or field initializer; read it in Awake or Start")
+			: size;
 	}
 
 	public static class PlayerPrefs
