@@ -92,8 +92,8 @@ public class PauseState : MonoBehaviour
 
 
 	/// <summary>
-	/// Images and Buttons are only toggled, Shadow objects are activated or deactivated, and BG
-	/// takes the opposite state.
+	/// Images and Buttons are only toggled, Shadow and other objects are activated or deactivated,
+	/// and BG takes the opposite state.
 	/// </summary>
 	void GUIHandler(bool value) {
 		foreach(GameObject gc in guiCiontents) {
@@ -104,7 +104,7 @@ public class PauseState : MonoBehaviour
 			}else if(gc.GetComponent<UnityEngine.UI.Shadow>() != null) {
 				gc.gameObject.SetActive(value);
 			}else{
-				gc.gameObject.SetActive(false);
+				gc.gameObject.SetActive(value);
 
 			}
 
