@@ -25,7 +25,7 @@ public class PauseState : MonoBehaviour
 	private Text timerTxt;
 	private float timer;
 	private GameObject player;
-	GameObject[] guiCiontents;
+	GameObject[] guiContents;
 
 	private void Awake()
 	{
@@ -84,7 +84,7 @@ public class PauseState : MonoBehaviour
 
 		AudioListener.pause = false;
 
-		guiCiontents=GameObject.FindGameObjectsWithTag("GUIContents");
+		guiContents=GameObject.FindGameObjectsWithTag("GUIContents");
 
 
 
@@ -96,7 +96,7 @@ public class PauseState : MonoBehaviour
 	/// and BG takes the opposite state.
 	/// </summary>
 	void GUIHandler(bool value) {
-		foreach(GameObject gc in guiCiontents) {
+		foreach(GameObject gc in guiContents) {
 			if(gc.GetComponent<UnityEngine.UI.Image>() != null) {
 				gc.GetComponent<UnityEngine.UI.Image> ().enabled = value;
 			}else if(gc.GetComponent<UnityEngine.UI.Button>() != null) {
