@@ -6,7 +6,7 @@ public class TractarSelection : MonoBehaviour
     public float MOVEMENT_TIME, MOVEMENT_DISTANCE;
     public GUISkin menu;
     public static int points;
-    bool ChangeVehileDisable;
+    bool ChangeVehicleDisable;
     public static bool tractor1, tractor2, tractor3;
 	static bool t1purchased,t2purchased,t3purchased;
 	/// <summary>
@@ -17,7 +17,7 @@ public class TractarSelection : MonoBehaviour
 	bool MainMenu;
     public static int Liked;
 	public static int hp;
-	int acc, breake;
+	int acc, brake;
     // Use this for initialization
     void Start()
     {
@@ -25,7 +25,7 @@ public class TractarSelection : MonoBehaviour
         sw = Screen.width;
         sh = Screen.height;
         Time.timeScale = 1;
-        ChangeVehileDisable = false;
+        ChangeVehicleDisable = false;
         StartScene.totalScore = PlayerPrefs.GetInt("TotalScore");
     }
 
@@ -48,7 +48,7 @@ public class TractarSelection : MonoBehaviour
             PlayerPrefs.SetInt("HP", 1);
 
 			acc = 30;
-			breake = 25;
+			brake = 25;
 		}
 
 		if (transform.position.x == 25) {
@@ -56,7 +56,7 @@ public class TractarSelection : MonoBehaviour
 
             hp = 2;
 			acc = 35;
-			breake = 30;
+			brake = 30;
         }
 
 		
@@ -66,7 +66,7 @@ public class TractarSelection : MonoBehaviour
 
             hp = 3;
 			acc = 45;
-			breake = 35;
+			brake = 35;
 		}
 
 	}
@@ -86,17 +86,17 @@ public class TractarSelection : MonoBehaviour
         while (currentTime <= MOVEMENT_TIME)
 
         {
-            ChangeVehileDisable = true;
+            ChangeVehicleDisable = true;
             float movementFactor = currentTime / MOVEMENT_TIME;
 
             if (movementFactor >= 0.98)
             {
                 movementFactor = 1f;
 
-                ChangeVehileDisable = false;
+                ChangeVehicleDisable = false;
 
             }
-            else { ChangeVehileDisable = true; }
+            else { ChangeVehicleDisable = true; }
 
             transform.position = Vector3.Lerp(currentPosition, targetPosition, movementFactor);
 
@@ -107,7 +107,7 @@ public class TractarSelection : MonoBehaviour
 
         // Final snap so x is exact and the slot checks in Update and OnGUI can match.
         transform.position = targetPosition;
-        ChangeVehileDisable = false;
+        ChangeVehicleDisable = false;
     }
 
     void OnGUI()
@@ -220,7 +220,7 @@ public class TractarSelection : MonoBehaviour
 
         // The arrows and stats are hidden while a move runs, so a new move cannot start from an
         // off-slot position.
-        if (!ChangeVehileDisable)
+        if (!ChangeVehicleDisable)
         {
            
 
@@ -247,7 +247,7 @@ public class TractarSelection : MonoBehaviour
 
 			GUI.Label(new Rect(sw*0.35f, sh*0.17f,sw*0.05f,sh*0.02f), string.Empty+hp,menu.customStyles[6]);
 			GUI.Label(new Rect(sw*0.35f, sh*0.21f,sw*0.05f,sh*0.02f), string.Empty+acc,menu.customStyles[6]);
-			GUI.Label(new Rect(sw*0.35f, sh*0.25f,sw*0.05f,sh*0.02f), string.Empty+breake,menu.customStyles[6]);
+			GUI.Label(new Rect(sw*0.35f, sh*0.25f,sw*0.05f,sh*0.02f), string.Empty+brake,menu.customStyles[6]);
 
 
 			float hppos = transform.position.x;
